@@ -179,7 +179,7 @@ namespace Framework.Presenter
         {
             if (fileName == string.Empty) return;
             Process proc = new Process();
-            proc.StartInfo.FileName = fileName;
+            proc.StartInfo.FileName = fileName.Trim('"');
             proc.StartInfo.Arguments = arguments;
             try
             {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Text;
 using System.Runtime.InteropServices;
-using Win32Lib;
+using static Framework.Library.Struct.SetupAPI;
 
 namespace Framework.Library
 {

@@ -347,7 +347,7 @@ namespace Framework.Library
 					{
 						if (value >= 0)
 						{
-							ETFRegistryConfig.HkcuRegKey.SetValue("eTabPosX", value, RegistryValueKind.String);
+							ETFRegistryConfig.HkcuRegKey.SetValue("eTabPosX", value.ToString(), RegistryValueKind.String);
 						}
 						else
 						{

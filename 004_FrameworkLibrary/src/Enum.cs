@@ -5,7 +5,7 @@ namespace Framework.Library
 	/// <summary>
 	/// 系统枚举集合
 	/// </summary>
-	public class Enum
+	namespace Enum
 	{
 		/// <summary>
 		/// Edges of the Windows desktop. The ABE prefix denotes application bar edges.
@@ -105,7 +105,8 @@ namespace Framework.Library
 		public enum ProcessRunType
 		{
 			Administrator,
-			CurrentUser
+			CurrentUser,
+			Normal
 		}
 
 		/// <summary>
@@ -114,7 +115,8 @@ namespace Framework.Library
 		public enum ComputerType
 		{
 			MachineType_DT = 0,
-			MachineType_NB = 1
+			MachineType_NB = 1,
+			LowStart = 2
 		}
 		/// <summary>
 		/// 密码类型
@@ -440,6 +442,21 @@ namespace Framework.Library
         {
             UseDriver = 0,
             UseWMI = 1
+        }
+
+        public enum SECURITY_PREDEFINED_IDENTIFIER_AUTHORITIES
+        {
+            SECURITY_NT_AUTHORITY = 5
+        }
+
+        public enum SECURITY_RELATIVE_IDENTIFIER
+        {
+            SECURITY_BUILTIN_DOMAIN_RID = 0x00000020
+        }
+
+        public enum SECURITY_BUILTIN_DOMAIN_IDENTIFIER
+        {
+            DOMAIN_ALIAS_RID_ADMINS = 0x00000220
         }
     }
 }

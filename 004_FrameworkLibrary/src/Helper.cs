@@ -8,10 +8,8 @@ using System.Globalization;
 using Microsoft.Win32;
 using System.ServiceProcess;
 using System.Management;
-using Win32Lib;
-using Struct;
-using Const;
-using Enum;
+using Framework.Library.Struct;
+using Framework.Library.Enum;
 
 namespace Framework.Library
 {

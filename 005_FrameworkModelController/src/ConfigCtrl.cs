@@ -23,5 +23,17 @@ namespace Framework.Model.Controller
         {
             Utility_Config_Lib.Remove(eAPName, GlobalSetting, VariableName);
         }
+
+        public override object InitializeLifetimeService()
+        {
+            System.Runtime.Remoting.Lifetime.ILease lease =
+                (System.Runtime.Remoting.Lifetime.ILease)base.InitializeLifetimeService();
+
+            if (lease.CurrentState == System.Runtime.Remoting.Lifetime.LeaseState.Initial)
+            {
+                lease.InitialLeaseTime = System.TimeSpan.Zero;
+            }
+            return lease;
+        }
     }
 }

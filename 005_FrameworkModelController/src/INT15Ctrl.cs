@@ -94,7 +94,7 @@ namespace Framework.Model.Controller
                             if (strInstance.ToUpper().Equals("ACPI\\PNP0C14\\0_0"))
                             {
                                 INT15Ctrl.tempInstance = mo;
-                                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.ActiveWMI);
+                                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseWMI);
                                 InstanceKey.Close();
                                 return true;
                             }
@@ -103,14 +103,14 @@ namespace Framework.Model.Controller
                 }
                 mbs.Dispose();
                 InstanceKey = Registry.LocalMachine.OpenSubKey("Software\\Alririo\\Empowering Technology 3.0\\Framework", true);
-                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.Normal);
+                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseDriver);
                 InstanceKey.Close();
                 return false;
             }
             catch
             {
                 InstanceKey = Registry.LocalMachine.OpenSubKey("Software\\Alririo\\Empowering Technology 3.0\\Framework", true);
-                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.Normal);
+                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseDriver);
                 InstanceKey.Close();
                 return false;
             }
@@ -140,7 +140,7 @@ namespace Framework.Model.Controller
             Boolean bResult = false;
 
             inParams = tempInstance.GetMethodParameters("IsPasswordExist");
-            if (PasswordType == PasswordType.Power)
+            if (PasswordType == PasswordType.Supervisor)
             {
                 inParams.SetPropertyValue("uSupervisor", 0x1u);
             }
@@ -175,7 +175,7 @@ namespace Framework.Model.Controller
             passwordch = strPassword.ToCharArray();
 
             inParams = tempInstance.GetMethodParameters("SetPassword");
-            if (PasswordType == PasswordType.Power)
+            if (PasswordType == PasswordType.Supervisor)
             {
                 inParams.SetPropertyValue("uSupervisor", 0x1u);
             }
@@ -221,7 +221,7 @@ namespace Framework.Model.Controller
             }
             passwordch = strPassword.ToCharArray();
             inParams = tempInstance.GetMethodParameters("CheckPassword");
-            if (PasswordType == PasswordType.Power)
+            if (PasswordType == PasswordType.Supervisor)
             {
                 inParams.SetPropertyValue("uSupervisor", 0x1u);  //0x1 Supper, 0x0 Normal
             }
@@ -259,7 +259,7 @@ namespace Framework.Model.Controller
             UInt32[] setPass = new UInt32[32];
 
             inParams = tempInstance.GetMethodParameters("SetPassword");
-            if (PasswordType == PasswordType.Power)
+            if (PasswordType == PasswordType.Supervisor)
             {
                 inParams.SetPropertyValue("uSupervisor", 0x1u);
             }

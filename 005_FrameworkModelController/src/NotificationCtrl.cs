@@ -144,7 +144,7 @@ namespace Framework.Model.Controller
                         startInfo.WorkingDirectory = NotifyLocation;
 
                         ProcessCtrl instProcess = new ProcessCtrl();
-                        instProcess.ExecuteProcess(ProcessRunType.asUser, startInfo);
+                        instProcess.ExecuteProcess(ProcessRunType.CurrentUser, startInfo);
                         bnotifyStart = true;
                     }
                     Thread.Sleep(WaitMS);

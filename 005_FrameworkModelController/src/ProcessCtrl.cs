@@ -4,7 +4,6 @@ using System.Security.Principal;
 using Framework.Model.ControllerInterface;
 using Framework.Utility.CommonFunctions;
 using Framework.Library.Struct;
-using Framework.Library.CommonLib;
 using Framework.Library.Enum;
 
 namespace Framework.Model.Controller

@@ -15,6 +15,7 @@ using System.IO;
 using System.Windows.Forms;
 using Framework.Library.Enum;
 using Framework.Library;
+using Framework.Model.Controller;
 
 namespace Framework.NotificationCenter.Controller
 {
@@ -245,12 +246,12 @@ namespace Framework.NotificationCenter.Controller
 					x = workingArea.Width - this.popUpView.Width;
 					if (rECT.top <= 0)
 					{
-						this.popUpView.Edge = ABEdge.Top;
+						this.popUpView.Edge = ABEdge.ABE_TOP;
 						y = rECT.bottom;
 					}
 					else
 					{
-						this.popUpView.Edge = ABEdge.Bottom;
+						this.popUpView.Edge = ABEdge.ABE_BOTTOM;
 						y = rECT.top - this.popUpView.Height;
 					}
 				}
@@ -259,12 +260,12 @@ namespace Framework.NotificationCenter.Controller
 					y = workingArea.Height - this.popUpView.Height;
 					if (rECT.left <= 0)
 					{
-						this.popUpView.Edge = ABEdge.Left;
+						this.popUpView.Edge = ABEdge.ABE_LEFT;
 						x = rECT.right;
 					}
 					else
 					{
-						this.popUpView.Edge = ABEdge.Right;
+						this.popUpView.Edge = ABEdge.ABE_RIGHT;
 						x = rECT.left - this.popUpView.Width;
 					}
 				}

@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Framework.Library;
+using Framework.Library.Enum;
+using Framework.Library.Struct;
+using Xunit;
+
+namespace Framework.Tests
+{
+    /// <summary>
+    /// A form that records the messages its window procedure receives.
+    /// </summary>
+    public class RecordingForm : Form
+    {
+        public readonly List<Message> Messages = new List<Message>();
+
+        public static RecordingForm Open(string caption)
+        {
+            return Ui.Run(() =>
+            {
+                RecordingForm form = new RecordingForm();
+                form.Text = caption;
+                form.StartPosition = FormStartPosition.Manual;
+                form.Location = new Point(100, 100);
+                form.Show();
+                return form;
+            });
+        }
+
+        public bool Received(int message, int timeout = 10000)
+        {
+            return FrameworkFixture.WaitFor(() => { lock (Messages) return Messages.Exists(m => m.Msg == message); }, timeout);
+        }
+
+        public void CloseOnUi()
+        {
+            Ui.Run(Close);
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            lock (Messages)
+                Messages.Add(m);
+            base.WndProc(ref m);
+        }
+    }
+
+    [Collection("Framework")]
+    public class LibraryTests
+    {
+        private readonly FrameworkFixture fixture;
+
+        public LibraryTests(FrameworkFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        private static void SetHklm(string name, object value)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(FrameworkFixture.FrameworkKey))
+            {
+                if (value == null)
+                    key.DeleteValue(name, false);
+                else
+                    key.SetValue(name, value);
+            }
+        }
+
+        [Fact]
+        public void L1_HklmValuesAndDefaultsReachTheHelpers()
+        {
+            Assert.Equal(FrameworkFixture.Bin, Helper.BaseFolder);
+            Assert.Equal(fixture.NotificationLoc, Helper.NotificationLoc);
+            Assert.Equal(1, Helper.AppearanceChangeValue);
+            Assert.Equal("de-DE", ETFRegistryConfig.HKLM.LanguageOverride.Name);
+            Assert.Equal(ComputerType.MachineType_DT, Helper.CheckComputerType());
+            SetHklm("Alririo", 1);
+            Assert.Equal((int)GlobalSpace.MachineType.Alririo, Helper.MachineTypeValue);
+            SetHklm("Alririo", 0);
+            Assert.Equal((int)GlobalSpace.MachineType.Pelravo, Helper.MachineTypeValue);
+            SetHklm("Alririo", null);
+            Assert.Throws<ETFRegistryConfig.HKLM.AlririoKeyNotExistException>(() => Helper.MachineTypeValue);
+
+            // Values that are not set give their defaults.
+            Assert.Equal("http://websupport.vendor.example/et2/support/et.asp", ETFRegistryConfig.HKLM.SupportURL);
+            Assert.True(Helper.CheckOpposition());
+            Assert.False(ETFRegistryConfig.HKLM.EnableProtection);
+            Assert.Equal(ACERBRANDENUM.ALRIRIO, ETFRegistryConfig.HKLM.Brand);
+            SetHklm("Opposition", 0);
+            SetHklm("EnableProtection", "true");
+            SetHklm("Brand", "Gateway");
+            Assert.False(Helper.CheckOpposition());
+            Assert.True(ETFRegistryConfig.HKLM.EnableProtection);
+            Assert.Equal(ACERBRANDENUM.GATEWAY, ETFRegistryConfig.HKLM.Brand);
+        }
+
+        [Fact]
+        public void L1_HkcuValuesAreWrittenReadAndRemoved()
+        {
+            ETFRegistryConfig.HKCU.UserAccount = true;
+            Assert.True(ETFRegistryConfig.HKCU.UserAccount);
+            ETFRegistryConfig.HKCU.UserAccount = false;
+            Assert.False(ETFRegistryConfig.HKCU.UserAccount);
+            ETFRegistryConfig.HKCU.eTabPosX = 120;
+            Assert.Equal(120, ETFRegistryConfig.HKCU.eTabPosX);
+            ETFRegistryConfig.HKCU.eTabPosX = -1;
+            Assert.Equal(-1, ETFRegistryConfig.HKCU.eTabPosX);
+            ETFRegistryConfig.HKCU.Dock = ABEdge.ABE_BOTTOM;
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(FrameworkFixture.FrameworkKey))
+            {
+                Assert.Equal("ABE_BOTTOM", key.GetValue("Dock"));
+            }
+            Assert.Equal(ABEdge.ABE_BOTTOM, ETFRegistryConfig.HKCU.Dock);
+            ETFRegistryConfig.HKCU.Dock = ABEdge.ABE_LEFT;
+        }
+
+        [Fact]
+        public void L2_IsAdminFindsTheAdministratorsGroupOfTheToken()
+        {
+            Assert.Equal(Environment.UserName == "root", Helper.IsAdmin);
+        }
+
+        [Fact]
+        public void L3_ADesktopWithoutBatteriesIsNoNotebook()
+        {
+            DeviceClass batteries = new DeviceClass(Constant.SetupAPI.BatteryGUID);
+            Assert.Equal("Battery", batteries.ClassName);
+            Assert.Equal("Batteries", batteries.ClassDesc);
+            Assert.Empty(batteries.Devices);
+            Assert.False(Helper.IsNB);
+        }
+
+        [Fact]
+        public void L4_ASecondInstanceFindsTheFirstAndSignalsIt()
+        {
+            RecordingForm first = RecordingForm.Open("Empowering Technology");
+            try
+            {
+                Assert.True(Helper.IsSingleInstance());
+                Assert.False(OnOtherThread(() => Helper.IsSingleInstance()));
+                Assert.True(first.Received(2309));
+
+                Assert.Equal(IntPtr.Zero, Helper.IsRunning("Empowering Technology", "L4.IsRunning", null));
+                Assert.Equal(first.Handle, OnOtherThread(() => Helper.IsRunning("Empowering Technology", "L4.IsRunning", null)));
+
+                Assert.True(Helper.SingleInstance("Empowering Technology", "L4.SingleInstance", null));
+                Assert.False(OnOtherThread(() => Helper.SingleInstance("Empowering Technology", "L4.SingleInstance", null)));
+            }
+            finally
+            {
+                first.CloseOnUi();
+            }
+        }
+
+        private static T OnOtherThread<T>(Func<T> function)
+        {
+            T result = default(T);
+            Thread thread = new Thread(() => result = function());
+            thread.Start();
+            thread.Join();
+            return result;
+        }
+
+        [Fact]
+        public void L5_OsAndMachineChecks()
+        {
+            Assert.True(Helper.IsOSSupported());
+            SetHklm("Alririo", 1);
+            Assert.True(Helper.IsAlririoMachine());
+            SetHklm("Alririo", 0);
+            Assert.False(Helper.IsAlririoMachine());
+            // Without the value the manufacturer comes from WMI's Win32_ComputerSystem.
+            SetHklm("Alririo", null);
+            string vendorFile = "/sys/class/dmi/id/sys_vendor";
+            bool alririo = File.Exists(vendorFile) && File.ReadAllText(vendorFile).ToLower().Contains("alririo");
+            Assert.Equal(alririo, Helper.IsAlririoMachine());
+        }
+
+        [Fact]
+        public void L6_SlideMovesTheWindowToItsNewPlace()
+        {
+            RecordingForm form = RecordingForm.Open("Slide");
+            try
+            {
+                Helper.Slide(form.Handle, true, 300, 200);
+                RECT rect;
+                Assert.True(Win32Lib.GetWindowRect(form.Handle, out rect));
+                Assert.Equal(300, rect.left);
+                Assert.Equal(200, rect.top);
+            }
+            finally
+            {
+                form.CloseOnUi();
+            }
+        }
+
+        [Fact]
+        public void L7_BrowserAndFolders()
+        {
+            Assert.Equal("\"" + Path.Combine(fixture.Temp, "browser.exe") + "\"", Helper.GetDefaultBrowser());
+            string publicFolder = Path.Combine(fixture.Temp, "Public");
+            Assert.Equal(publicFolder, Helper.SystemPublicFolder());
+            Assert.Equal(publicFolder + "\\Documents\\Log\\", Helper.LogFolderPath);
+        }
+
+        [Fact]
+        public void L8_LoggerWritesThroughLog4netWhenLogIsEnabled()
+        {
+            log4net.Appender.MemoryAppender appender = new log4net.Appender.MemoryAppender();
+            log4net.Config.BasicConfigurator.Configure(appender);
+            Logger logger = new Logger("Framework.Tests");
+            logger.DoLogging(Logger.DebugLevel.LOGDEBUG, "debug line");
+            logger.DoLogging(Logger.DebugLevel.LOGINFORMATION, "info line");
+            Assert.Equal(new[] { "debug line", "info line" }, Array.ConvertAll(appender.GetEvents(), e => e.RenderedMessage));
+        }
+
+        [Fact]
+        public void L9_WithoutCompositionTheDwmCallsStillAnswer()
+        {
+            Assert.False(LibDWMWrapper.Enabled);
+            Assert.False(Win32Lib.DwmIsCompositionEnabled());
+            LibDWMWrapper.NativeMethods.Margins margins = new LibDWMWrapper.NativeMethods.Margins();
+            Assert.True(LibDWMWrapper.ExtendFrame(IntPtr.Zero, ref margins));
+            Assert.True(LibDWMWrapper.SetBlurBehindClientArea(IntPtr.Zero, LibDWMWrapper.NativeMethods.BlurBehindWindowFlag.DWM_BB_ENABLE, true, IntPtr.Zero, false));
+            Assert.True(LibDWMWrapper.EnableMMCSS(true));
+            Assert.Equal(0u, LibDWMWrapper.GetTimingInfo(IntPtr.Zero).RefreshRate.Numerator);
+        }
+
+        [Fact]
+        public void L10_AlphaBlendedMapPlacesTheWindowAndNeedsAnAlphaChannel()
+        {
+            RecordingForm form = RecordingForm.Open("Layered");
+            try
+            {
+                using (Bitmap bitmap = new Bitmap(40, 30, PixelFormat.Format32bppArgb))
+                {
+                    DrawingHelper.ApplyAlphaBlendedMap(form.Handle, bitmap, new POINT(50, 60));
+                }
+                RECT rect;
+                Assert.True(Win32Lib.GetWindowRect(form.Handle, out rect));
+                Assert.Equal(new[] { 50, 60, 90, 90 }, new[] { rect.left, rect.top, rect.right, rect.bottom });
+                using (Bitmap noAlpha = new Bitmap(40, 30, PixelFormat.Format24bppRgb))
+                {
+                    Exception error = Assert.Throws<Exception>(() => DrawingHelper.ApplyAlphaBlendedMap(form.Handle, noAlpha, new POINT(0, 0)));
+                    Assert.StartsWith("Invalid bitmap format", error.Message);
+                }
+            }
+            finally
+            {
+                form.CloseOnUi();
+            }
+        }
+    }
+}
