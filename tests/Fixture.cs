@@ -65,7 +65,7 @@ namespace Framework.Tests
         /// </summary>
         public void StartService()
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono-service", string.Format("--no-daemon -l:{0}/service.lock -d:{0} {1}/Framework.Service.exe", Temp, Bin));
+            ProcessStartInfo info = new ProcessStartInfo("sh", string.Format("-c \"exec mono-service --no-daemon -l:{0}/service.lock -d:{0} {1}/Framework.Service.exe >> {0}/service.log 2>&1\"", Temp, Bin));
             info.UseShellExecute = false;
             service = Process.Start(info);
             Assert.True(WaitFor(() =>
@@ -140,9 +140,12 @@ namespace Framework.Tests
             return true;
         }
 
-        public static void Key(string key)
+        /// <summary>
+        /// Acts on the X display as a user would: "key Scroll_Lock", "mousemove 10 10".
+        /// </summary>
+        public static void XDo(string arguments)
         {
-            Process.Start("xdotool", "key " + key).WaitForExit();
+            Process.Start("xdotool", arguments).WaitForExit();
         }
 
         public static T Field<T>(object owner, string name)
