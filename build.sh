@@ -1,6 +1,6 @@
 #!/bin/sh
 # Builds every part and the stand-ins, then runs all tests under Mono (on Xvfb when no display
-# is set), with the test run's own Mono registry for HKLM.
+# is set), with a Mono registry of the test run's own (HKLM in MONO_REGISTRY_PATH, HKCU in HOME).
 set -e
 cd "$(dirname "$0")"
 stubs/win32/build.sh
@@ -14,9 +14,9 @@ if [ -z "$DISPLAY" ]; then
   xvfb=$!
   sleep 2
 fi
-MONO_REGISTRY_PATH=$(mktemp -d)
-export MONO_REGISTRY_PATH
+run=$(mktemp -d)
+mkdir "$run/home"
 status=0
-stubs/run dotnet test tests/Framework.Tests.csproj --no-build "$@" || status=$?
+MONO_REGISTRY_PATH=$run/registry HOME=$run/home stubs/run dotnet test tests/Framework.Tests.csproj --no-build "$@" || status=$?
 [ -z "$xvfb" ] || kill "$xvfb"
 exit $status

@@ -20,8 +20,8 @@ namespace Framework.Tests
     }
 
     /// <summary>
-    /// The framework as installed for the tests: the HKLM key (in the test run's own Mono
-    /// registry, MONO_REGISTRY_PATH), the programs in the tests' folder, and the running service.
+    /// The framework as installed for the tests: the registry keys (in the test run's own Mono
+    /// registry, see build.sh), the programs in the tests' folder, and the running service.
     /// </summary>
     public class FrameworkFixture : IDisposable
     {
@@ -29,7 +29,6 @@ namespace Framework.Tests
         public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
         public readonly string Temp = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
         public readonly string NotificationLoc;
-        private readonly object savedDock;
         private Process service;
 
         public FrameworkFixture()
@@ -51,7 +50,6 @@ namespace Framework.Tests
             }
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(FrameworkKey))
             {
-                savedDock = key.GetValue("Dock");
                 key.SetValue("Dock", "ABE_LEFT");
             }
             Environment.SetEnvironmentVariable("MONO_PATH", Bin);
@@ -99,13 +97,6 @@ namespace Framework.Tests
         public void Dispose()
         {
             StopService();
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(FrameworkKey))
-            {
-                if (savedDock != null)
-                    key.SetValue("Dock", savedDock);
-                else
-                    key.DeleteValue("Dock", false);
-            }
         }
 
         /// <summary>

@@ -178,7 +178,6 @@ namespace Framework.Tests
             finally
             {
                 AppBar.AppBar.DockEgde = ABEdge.ABE_LEFT;
-                Framework.Library.ETFRegistryConfig.HKCU.Dock = ABEdge.ABE_LEFT;
             }
         }
     }

@@ -97,6 +97,7 @@ namespace Framework.AppBar
             appButton.Text = app.AppName;
             appButton.TextVisible = true;
             appButton.EnabledTextColor = Color.White;
+            appButton.DisableTextColor = Color.Gray;
             appButton.Size = new Size(ButtonSize, ButtonSize);
             appButton.HoverImage = hoverImage;
             appButton.Click += delegate

@@ -65,46 +65,52 @@ static int x_end(Display *d)
     return ok;
 }
 
+static int managed(Display *d, Window w)
+{
+    Atom type = None;
+    int format;
+    unsigned long items, after;
+    unsigned char *data = NULL;
+    XGetWindowProperty(d, w, XInternAtom(d, "WM_STATE", False), 0, 0, False, AnyPropertyType,
+                       &type, &format, &items, &after, &data);
+    if (data)
+        XFree(data);
+    return type != None;
+}
+
 /* The top-level client window of w: the highest ancestor that a window manager manages
  * (WM_STATE), else the child of the root window. */
 static Window toplevel(Display *d, Window w)
 {
-    Window root, parent, *children, top = 0, managed = 0;
+    Window root, parent, *children, top = 0, client = 0;
     unsigned int n;
-    Atom wm_state = XInternAtom(d, "WM_STATE", False), type;
-    int format;
-    unsigned long items, after;
-    unsigned char *data;
     while (XQueryTree(d, w, &root, &parent, &children, &n)) {
         if (children)
             XFree(children);
-        if (XGetWindowProperty(d, w, wm_state, 0, 0, False, AnyPropertyType, &type, &format, &items, &after, &data) == Success) {
-            if (data)
-                XFree(data);
-            if (type != None)
-                managed = w;
-        }
+        if (managed(d, w))
+            client = w;
         if (parent == root || parent == 0) {
             top = w;
             break;
         }
         w = parent;
     }
-    return managed ? managed : top;
+    return client ? client : top;
 }
 
-/* The window named name at or below w; under a window manager, clients sit inside its frames. */
+/* The top-level window named name: a child of the root window or, under a window manager,
+ * a managed client inside its frame. */
 static Window find_named(Display *d, Window w, const char *name, int depth)
 {
     Window root, parent, *kids = NULL, found = 0;
     unsigned int n = 0;
     char *title = NULL;
-    if (depth > 0 && XFetchName(d, w, &title) && title) {
+    if ((depth == 1 || (depth == 2 && managed(d, w))) && XFetchName(d, w, &title) && title) {
         if (strcmp(title, name) == 0)
             found = w;
         XFree(title);
     }
-    if (!found && depth < 3 && XQueryTree(d, w, &root, &parent, &kids, &n))
+    if (!found && depth < 2 && XQueryTree(d, w, &root, &parent, &kids, &n))
         for (unsigned int i = 0; i < n && !found; i++)
             found = find_named(d, kids[i], name, depth + 1);
     if (kids)
