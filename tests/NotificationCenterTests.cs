@@ -97,8 +97,6 @@ namespace Framework.Tests
         /// </summary>
         public void End(FrameworkFixture fixture)
         {
-            if (View != null)
-                Ui.Run(() => View.Close());
             fixture.RestartService();
             Assert.True(FrameworkFixture.WaitFor(() => Window.IsDisposed), "the center did not close");
         }

@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.Runtime.Remoting;
 using System.ServiceProcess;
+using System.Threading;
 using Framework.Model.Controller;
 using Framework.Model.ControllerInterface;
 
@@ -31,6 +33,16 @@ namespace Framework.Service
         protected override void OnStop()
         {
             NotificationCtrlSingleton.notificationControl.ServiceStop();
+            // ServiceStop tells each subscriber on a pool thread: let those calls go out (for at
+            // most 5 s) before the process ends.
+            int idle, ports, all;
+            Stopwatch waited = Stopwatch.StartNew();
+            do
+            {
+                Thread.Sleep(100);
+                ThreadPool.GetAvailableThreads(out idle, out ports);
+                ThreadPool.GetMaxThreads(out all, out ports);
+            } while (idle < all && waited.ElapsedMilliseconds < 5000);
         }
 
         private static void Serve(MarshalByRefObject controller, Type controllerInterface)

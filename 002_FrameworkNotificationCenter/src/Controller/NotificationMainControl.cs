@@ -33,7 +33,25 @@ namespace Framework.NotificationCenter.Controller
 			// thread, so the form and the tray icon are only touched on the UI thread.
 			if (!this.mainWindow.InvokeRequired)
 			{
-				this.mainWindow.Close();
+				// Under Mono the popup's modal loop disables the main window and keeps Application.Run
+				// from ending: end the popup first, and close the main window once that loop is left.
+				if (this.notificationPopUp != null && this.notificationPopUp.Visible)
+				{
+					this.notificationPopUp.Close();
+				}
+				Timer closer = new Timer();
+				closer.Interval = 50;
+				closer.Tick += delegate
+				{
+					if (this.notificationPopUp != null && this.notificationPopUp.Modal)
+					{
+						return;
+					}
+					closer.Dispose();
+					this.mainWindow.Enabled = true;
+					this.mainWindow.Close();
+				};
+				closer.Start();
 			}
 			else
 			{
