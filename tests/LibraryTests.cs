@@ -212,12 +212,24 @@ namespace Framework.Tests
         [Fact]
         public void L8_LoggerWritesThroughLog4netWhenLogIsEnabled()
         {
-            log4net.Appender.MemoryAppender appender = new log4net.Appender.MemoryAppender();
-            log4net.Config.BasicConfigurator.Configure(appender);
+            // A program of its own (an application domain) whose log4net is set up by its config file alone.
+            string log = Path.Combine(fixture.Temp, "logger.log");
+            string config = Path.Combine(fixture.Temp, "logger.config");
+            File.WriteAllText(config, "<configuration><configSections><section name=\"log4net\" type=\"log4net.Config.Log4NetConfigurationSectionHandler, log4net\"/></configSections>"
+                + "<log4net><appender name=\"file\" type=\"log4net.Appender.FileAppender\"><file value=\"" + log + "\"/>"
+                + "<layout type=\"log4net.Layout.PatternLayout\"><conversionPattern value=\"%message%newline\"/></layout></appender>"
+                + "<root><level value=\"ALL\"/><appender-ref ref=\"file\"/></root></log4net></configuration>");
+            AppDomain program = AppDomain.CreateDomain("Logger", null, new AppDomainSetup { ApplicationBase = FrameworkFixture.Bin, ConfigurationFile = config });
+            program.DoCallBack(LogTwoLines);
+            AppDomain.Unload(program);
+            Assert.Equal(new[] { "one", "debug line" }, File.ReadAllLines(log));
+        }
+
+        private static void LogTwoLines()
+        {
             Logger logger = new Logger("Framework.Tests");
+            logger.DoLogging(Logger.DebugLevel.LOGINFORMATION, "one");
             logger.DoLogging(Logger.DebugLevel.LOGDEBUG, "debug line");
-            logger.DoLogging(Logger.DebugLevel.LOGINFORMATION, "info line");
-            Assert.Equal(new[] { "debug line", "info line" }, Array.ConvertAll(appender.GetEvents(), e => e.RenderedMessage));
         }
 
         [Fact]

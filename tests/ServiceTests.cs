@@ -83,13 +83,16 @@ namespace Framework.Tests
             Array.Sort(runs);
             Assert.Equal(new[] { "Administrator", "CurrentUser", "Normal" }, runs);
 
+            // A sleep under a name of this run's own, so that no other program's process is ended.
+            string name = "sleep-" + Guid.NewGuid().ToString("N");
+            File.Copy("/bin/sleep", Path.Combine(fixture.Temp, name));
             ProcessParam sleeper = new ProcessParam();
-            sleeper.FileName = "/bin/sleep";
+            sleeper.FileName = Path.Combine(fixture.Temp, name);
             sleeper.Arguments = "300";
             Controller<IProcessCtrl>().ExecuteProcess(ProcessRunType.Normal, sleeper);
-            Assert.True(FrameworkFixture.WaitFor(() => Process.GetProcessesByName("sleep").Length > 0));
-            Controller<IProcessCtrl>().KillProcess("sleep");
-            Assert.True(FrameworkFixture.WaitFor(() => Process.GetProcessesByName("sleep").Length == 0));
+            Assert.True(FrameworkFixture.WaitFor(() => Process.GetProcessesByName(name).Length > 0));
+            Controller<IProcessCtrl>().KillProcess(name);
+            Assert.True(FrameworkFixture.WaitFor(() => Process.GetProcessesByName(name).Length == 0));
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace Framework.Tests
             {
                 FrameworkFixture.XDo("key Scroll_Lock");
                 Assert.True(FrameworkFixture.WaitFor(() => Win32Lib.FindWindow(null, LauncherCaption) != IntPtr.Zero, 30000));
-                Process.Start("pkill", "-f Framework.Launcher.exe").WaitForExit();
+                Process.Start("pkill", "-P " + monitor.Id).WaitForExit();
                 Assert.True(FrameworkFixture.WaitFor(() => Win32Lib.FindWindow(null, LauncherCaption) == IntPtr.Zero));
 
                 RecordingForm launcher = RecordingForm.Open(LauncherCaption);

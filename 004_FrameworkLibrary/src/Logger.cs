@@ -15,13 +15,13 @@ namespace Framework.Library
         {
             if (ETFRegistryConfig.HKLM.EnableLog)
             {
+                log4net.Config.XmlConfigurator.Configure();
                 logger = LogManager.GetLogger(loggerName);
                 isDebugEnabled = logger.IsDebugEnabled;
                 isInfoEnabled = logger.IsInfoEnabled;
                 isWarningEnabled = logger.IsWarnEnabled;
                 isErrorEnabled = logger.IsErrorEnabled;
                 isFatalEnabled = logger.IsFatalEnabled;
-                log4net.Config.XmlConfigurator.Configure();
             }
         }
 
