@@ -166,6 +166,11 @@ namespace Framework.Tests
 
                 center.Arrives("another session", 0, session: 2);
                 Assert.Equal(3, center.Core.Notifications.Count);
+
+                // A reader of the list is not disturbed by notices arriving meanwhile.
+                foreach (var held in center.Core.Notifications)
+                    center.Arrives("after " + held.Message, 2);
+                Assert.Equal(6, center.Core.Notifications.Count);
             }
             finally
             {
@@ -201,6 +206,7 @@ namespace Framework.Tests
                 center.Click("previousArrow");
                 Assert.True(center.PopupShows("2/3"));
                 Assert.Equal(new[] { "B(read)", "C(read)", "A(read)" }, center.Messages());
+                Assert.False(center.Core.NotificationsUnread);
             }
             finally
             {

@@ -77,6 +77,7 @@ namespace Framework.NotificationCenter.Controller
 						this.popUpView.TopMost = false;
 						this.popUpView.EnableAutoHide = true;
 					}
+					Image shownIcon = this.popUpView.ApIcon;
 					if (File.Exists(notificationMessage.IconPath))
 					{
 						this.popUpView.ApIcon = Image.FromFile(notificationMessage.IconPath);
@@ -84,6 +85,10 @@ namespace Framework.NotificationCenter.Controller
 					else
 					{
 						this.popUpView.ApIcon = null;
+					}
+					if (shownIcon != null)
+					{
+						shownIcon.Dispose();
 					}
 					this.UpdateArrows();
 				}

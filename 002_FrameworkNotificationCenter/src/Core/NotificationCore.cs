@@ -58,13 +58,16 @@ namespace Framework.NotificationCenter.Core
                 return;
 
 			NotificationMessage m = new NotificationMessage(sesstionId, msg, iconPath, appPath, workPath, arg, severity);
-            // Insert high priority messages at the front, other messages after the high priority ones
-            if (severity > (Int32)EnumPriority.PRIORITY_HIGH)
-                notifications.Insert(highCount, m);
-            else
+            lock (notificationsLock)
             {
-                notifications.Insert(0, m);
-                highCount++;
+                // Insert high priority messages at the front, other messages after the high priority ones
+                if (severity > (Int32)EnumPriority.PRIORITY_HIGH)
+                    notifications.Insert(highCount, m);
+                else
+                {
+                    notifications.Insert(0, m);
+                    highCount++;
+                }
             }
 
             if(NotificationArrived != null)
@@ -79,7 +82,7 @@ namespace Framework.NotificationCenter.Core
         }
         private Boolean ISAnyUnreadNotification()
         {
-            if (notifications.Count > 0)
+            if (Notifications.Exists(nm => !nm.IsRead))
                 return true;
             return false;
         }
@@ -92,7 +95,7 @@ namespace Framework.NotificationCenter.Core
             {
                 lock (notificationsLock)
                 {
-                    return notifications; 
+                    return new List<NotificationMessage>(notifications);
                 }
             }
         }

@@ -323,10 +323,11 @@ namespace Framework.NotificationCenter.View
                 g.DrawLine(borderPen, this.Width, this.Height, 0, this.Height);
                 g.DrawLine(borderPen, 0, this.Height, 0, 0);
             }
-            using (TextureBrush noel = new TextureBrush(Framework.NotificationCenter.Properties.Resources.NotificationInfoBg_MT))
+            using (Bitmap background = Framework.NotificationCenter.Properties.Resources.NotificationInfoBg_MT)
+            using (TextureBrush noel = new TextureBrush(background))
             {
                 noel.TranslateTransform(3, 0);
-                g.FillRectangle(noel, 3, 0, this.Width-6, Properties.Resources.NotificationInfoBg_MT.Height);
+                g.FillRectangle(noel, 3, 0, this.Width-6, background.Height);
             }
 
             base.OnPaint(e);
