@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -238,10 +239,11 @@ namespace Framework.Tests
             Assert.False(LibDWMWrapper.Enabled);
             Assert.False(Win32Lib.DwmIsCompositionEnabled());
             LibDWMWrapper.NativeMethods.Margins margins = new LibDWMWrapper.NativeMethods.Margins();
-            Assert.True(LibDWMWrapper.ExtendFrame(IntPtr.Zero, ref margins));
-            Assert.True(LibDWMWrapper.SetBlurBehindClientArea(IntPtr.Zero, LibDWMWrapper.NativeMethods.BlurBehindWindowFlag.DWM_BB_ENABLE, true, IntPtr.Zero, false));
+            Assert.False(LibDWMWrapper.ExtendFrame(IntPtr.Zero, ref margins));
+            Assert.False(LibDWMWrapper.SetBlurBehindClientArea(IntPtr.Zero, LibDWMWrapper.NativeMethods.BlurBehindWindowFlag.DWM_BB_ENABLE, true, IntPtr.Zero, false));
             Assert.True(LibDWMWrapper.EnableMMCSS(true));
             Assert.Equal(0u, LibDWMWrapper.GetTimingInfo(IntPtr.Zero).RefreshRate.Numerator);
+            Assert.Equal((uint)Marshal.SizeOf(typeof(LibDWMWrapper.NativeMethods.DwmTimingInfo)), LibDWMWrapper.GetTimingInfo(IntPtr.Zero).Size);
         }
 
         [Fact]

@@ -50,11 +50,11 @@ namespace Framework.Library
             devName.Capacity = (int)Constant.SetupAPI.MAX_DEV_LEN;
             uint devIndex = 0;
             IntPtr hDevInfoSet; bool bResult;
+            hDevInfoSet = SetupAPI.SetupDiGetClassDevsA(ref devGuid, 0, IntPtr.Zero, Constant.SetupAPI.DIGCF_PRESENT);
+            if (hDevInfoSet.ToInt64() == Constant.SetupAPI.INVALID_HANDLE_VALUE)
+                return;
             do
             {
-                hDevInfoSet = SetupAPI.SetupDiGetClassDevsA(ref devGuid, 0, IntPtr.Zero, Constant.SetupAPI.DIGCF_PRESENT);
-                if (hDevInfoSet.ToInt32() == Constant.SetupAPI.INVALID_HANDLE_VALUE)
-                    return;
                 SP_DEVINFO_DATA info = new Struct.SetupAPI.SP_DEVINFO_DATA();
                 info.cbSize = ((IntPtr.Size == 8) ? 32 : 28); //注意，就是这个地方要求32位环境写28， 64位环境写32。
                 info.DevInst = 0;
@@ -64,14 +64,6 @@ namespace Framework.Library
                 bResult = SetupAPI.SetupDiEnumDeviceInfo(hDevInfoSet, devIndex, info);
                 if (bResult)
                 {
-                    if (SetupAPI.SetupDiGetDeviceRegistryPropertyA(hDevInfoSet, info, Constant.SetupAPI.SPDRP_FRIENDLYNAME, 0, devName, Constant.SetupAPI.MAX_DEV_LEN, IntPtr.Zero))
-                        devices.Add(new Device(devName.ToString()));//friendlyname
-                    else
-                    {
-                        SetupAPI.SetupDiGetDeviceRegistryPropertyA(hDevInfoSet, info, Constant.SetupAPI.SPDRP_DEVICEDESC, 0, devName, Constant.SetupAPI.MAX_DEV_LEN, IntPtr.Zero);
-                        devices.Add(new Device(devName.ToString()));
-                    }
-
                     bool isDeviceAvailable = false;
                     UInt32 Status = 0;
                     UInt32 Problem = 0;
@@ -88,12 +80,21 @@ namespace Framework.Library
                             continue;
                         }
                     }
+
+                    if (SetupAPI.SetupDiGetDeviceRegistryPropertyA(hDevInfoSet, info, Constant.SetupAPI.SPDRP_FRIENDLYNAME, 0, devName, Constant.SetupAPI.MAX_DEV_LEN, IntPtr.Zero))
+                        devices.Add(new Device(devName.ToString()));//friendlyname
+                    else
+                    {
+                        SetupAPI.SetupDiGetDeviceRegistryPropertyA(hDevInfoSet, info, Constant.SetupAPI.SPDRP_DEVICEDESC, 0, devName, Constant.SetupAPI.MAX_DEV_LEN, IntPtr.Zero);
+                        devices.Add(new Device(devName.ToString()));
+                    }
                 }
                 devIndex++;
             } while (bResult);
+            SetupAPI.SetupDiDestroyDeviceInfoList(hDevInfoSet);
 
             IntPtr hkiKey = SetupAPI.SetupDiOpenClassRegKeyExA(ref devGuid, Constant.SetupAPI.MAXIMUM_ALLOWED, Constant.SetupAPI.DIOCR_INSTALLER, IntPtr.Zero, 0);
-            if (hkiKey.ToInt32() == Constant.SetupAPI.INVALID_HANDLE_VALUE)
+            if (hkiKey.ToInt64() == Constant.SetupAPI.INVALID_HANDLE_VALUE)
                 return;
             else
             {
@@ -107,7 +108,7 @@ namespace Framework.Library
                 else
                     classDesc = description.ToString();
 
-                SetupAPI.SetupDiDestroyDeviceInfoList(hDevInfoSet);
+                SetupAPI.RegCloseKey(hkiKey);
             }
         }
     }

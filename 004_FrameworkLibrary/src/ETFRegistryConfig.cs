@@ -52,7 +52,7 @@ namespace Framework.Library
 				{
 					if (baseFolder == string.Empty)
 					{
-						object objPath = ETFRegistryConfig.HklmRegKeyRdOnly.GetValue("BaseFolder", null);
+						object objPath = ETFRegistryConfig.HklmRegKeyRdOnly?.GetValue("BaseFolder", null);
 						if (objPath != null)
 						{
 							baseFolder = objPath as string;
@@ -90,7 +90,7 @@ namespace Framework.Library
 			{
 				get
 				{
-					object value = ETFRegistryConfig.HklmRegKeyRdOnly.GetValue("Alririo", null);
+					object value = ETFRegistryConfig.HklmRegKeyRdOnly?.GetValue("Alririo", null);
 					if (value != null)
 					{
 						int isAlririo = (int)value;

@@ -87,6 +87,7 @@ namespace Framework.Library
                         }
                     }
 
+                    Win32Lib.FreeSid(pSid);
                     Marshal.FreeHGlobal(pTokenInformation);
                     return false;
                 }
@@ -232,7 +233,8 @@ namespace Framework.Library
                     OperatingSystem os = Environment.OSVersion;
                     if (os.Platform == PlatformID.Win32NT && os.Version.Major == 6 && os.Version.Minor == 0)
                         isOSSupported = true;
-                    isOSSupported = false;
+                    else
+                        isOSSupported = false;
                 }
                 
                 // Check the operating system version.
@@ -339,6 +341,8 @@ namespace Framework.Library
                         }
                     }
                 }
+                else
+                    defaultBrowser = defaultBrowserPath;
 
                 defaultBrowser = string.Format("\"{0}\"", defaultBrowser);
             }

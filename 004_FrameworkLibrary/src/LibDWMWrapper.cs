@@ -12,7 +12,7 @@ namespace Framework.Library
         public class NativeMethods
         {
             [DllImport("dwmapi.dll", CharSet = CharSet.Auto)]
-            public static extern void DwmExtendFrameIntoClientArea(IntPtr hWnd, ref Margins pMargins);
+            public static extern int DwmExtendFrameIntoClientArea(IntPtr hWnd, ref Margins pMargins);
 
             [DllImport("dwmapi.dll", CharSet = CharSet.Auto)]
             public static extern void DwmEnableComposition(bool enable);
@@ -23,7 +23,7 @@ namespace Framework.Library
 
             //ref : http://msdn.microsoft.com/en-us/library/aero/ee744308(v=VS.85).aspx
             [DllImport("dwmapi.dll", CharSet = CharSet.Auto)]
-            internal static extern void DwmEnableBlurBehindWindow(
+            internal static extern int DwmEnableBlurBehindWindow(
                 IntPtr hWnd,
                 ref DWM_BLURBEHIND BlurDetails);
 
@@ -144,8 +144,7 @@ namespace Framework.Library
         {
             try
             {
-                NativeMethods.DwmExtendFrameIntoClientArea(hWnd, ref margins);
-                return true;
+                return NativeMethods.DwmExtendFrameIntoClientArea(hWnd, ref margins) == 0;
             }
             catch (Exception ex)
             {
@@ -162,10 +161,12 @@ namespace Framework.Library
         {
             try
             {
-                NativeMethods.DwmExtendFrameIntoClientArea(form.Handle, ref margins);
+                if (NativeMethods.DwmExtendFrameIntoClientArea(form.Handle, ref margins) != 0)
+                    return false;
                 if (enableDragging)
                 {
                     _extendmouse = margins;
+                    form.MouseDown -= form_MouseDown;
                     form.MouseDown += form_MouseDown;
                 }
                 return true;
@@ -192,12 +193,14 @@ namespace Framework.Library
         public static NativeMethods.DwmTimingInfo GetTimingInfo(IntPtr hWnd)
         {
             var info = new NativeMethods.DwmTimingInfo();
+            info.Size = (uint)Marshal.SizeOf(typeof(NativeMethods.DwmTimingInfo));
             NativeMethods.DwmGetCompositionTimingInfo(hWnd, ref info);
             return info;
         }
         public static NativeMethods.DwmTimingInfo GetTimingInfo(Form form)
         {
             var info = new NativeMethods.DwmTimingInfo();
+            info.Size = (uint)Marshal.SizeOf(typeof(NativeMethods.DwmTimingInfo));
             NativeMethods.DwmGetCompositionTimingInfo(form.Handle, ref info);
             return info;
         }
@@ -239,8 +242,7 @@ namespace Framework.Library
             bb.fTransitionOnMaximized = transitions;
             try
             {
-                NativeMethods.DwmEnableBlurBehindWindow(hWnd, ref bb);
-                return true;
+                return NativeMethods.DwmEnableBlurBehindWindow(hWnd, ref bb) == 0;
             }
             catch (Exception ex)
             {
@@ -264,8 +266,7 @@ namespace Framework.Library
             bb.fTransitionOnMaximized = transitions;
             try
             {
-                NativeMethods.DwmEnableBlurBehindWindow(form.Handle, ref bb);
-                return true;
+                return NativeMethods.DwmEnableBlurBehindWindow(form.Handle, ref bb) == 0;
             }
             catch (Exception ex)
             {

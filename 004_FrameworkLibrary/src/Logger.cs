@@ -28,12 +28,12 @@ namespace Framework.Library
         /// <summary>
         /// Logger
         /// </summary>
-        private static ILog logger = null;
-        private static bool isDebugEnabled = true;
-        private static bool isInfoEnabled = true;
-        private static bool isWarningEnabled = false;
-        private static bool isErrorEnabled = false;
-        private static bool isFatalEnabled = false;
+        private ILog logger = null;
+        private bool isDebugEnabled = true;
+        private bool isInfoEnabled = true;
+        private bool isWarningEnabled = false;
+        private bool isErrorEnabled = false;
+        private bool isFatalEnabled = false;
 
 
         /// <summary>

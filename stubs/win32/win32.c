@@ -626,6 +626,8 @@ int RegQueryValueA(HANDLE key, DWORD subKey, char *value, int32_t *size)
     return 0;
 }
 
+int RegCloseKey(HANDLE key) { return key == BATTERY_CLASS_KEY ? 0 : 6; }   /* ERROR_INVALID_HANDLE */
+
 DWORD CM_Get_DevNode_Status(DWORD *status, DWORD *problem, DWORD devInst, DWORD flags)
 {
     (void)status; (void)problem; (void)devInst; (void)flags;
