@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Microsoft.Win32;
 using Framework.Library.Enum;
 using Framework.Library.Struct;
@@ -146,6 +147,21 @@ namespace Framework.Tests
             string dat = Path.Combine(fixture.Temp, "devices", "Device", "Harddisk0", "Partition1", "aimdrs.dat");
             Assert.Equal(new[] { "[MyData]", "PD=secret2", "HT=my cat" }, File.ReadAllLines(dat));
             Assert.False(File.Exists(Path.Combine(fixture.Temp, "D:")));
+
+            // With every drive letter in use the partition is not mounted, and that is reported.
+            string[] letters = Enumerable.Range('D', 23).Select(c => Path.Combine(fixture.Temp, (char)c + ":")).ToArray();
+            try
+            {
+                foreach (string letter in letters)
+                    File.WriteAllText(letter, "");
+                Assert.False(files.SetHiddenPartPassHint("secret3", "my dog"));
+                Assert.Equal(new[] { "[MyData]", "PD=secret2", "HT=my cat" }, File.ReadAllLines(dat));
+            }
+            finally
+            {
+                foreach (string letter in letters)
+                    File.Delete(letter);
+            }
         }
 
         [Fact]

@@ -51,7 +51,8 @@ namespace Framework.Model.Controller
             string szDr = GetAvailableDrLetter();
             string szPath = szDr + "\\aimdrs.dat";
 
-            MountHiddenPartition(szDr);
+            if (!MountHiddenPartition(szDr))
+                return false;
 
             if (File.Exists(szPath))
             {
@@ -70,9 +71,7 @@ namespace Framework.Model.Controller
 
             File.SetAttributes(szPath, FileAttributes.ReadOnly | FileAttributes.Hidden | FileAttributes.System);
 
-            UnMountHiddenPartition(szDr);
-
-            return true;
+            return UnMountHiddenPartition(szDr);
         }
 
         private static bool MountHiddenPartition(string szDr)

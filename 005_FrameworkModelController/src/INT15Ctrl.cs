@@ -60,7 +60,7 @@ namespace Framework.Model.Controller
                     catch
                     {
                         // remove dead destinations in processing the target notify
-                        this.m_OnOBRPushed -= handler;
+                        this.OnOBRPushed -= handler;
                     }
                 }
             }
@@ -96,12 +96,14 @@ namespace Framework.Model.Controller
                                 INT15Ctrl.tempInstance = mo;
                                 InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseWMI);
                                 InstanceKey.Close();
+                                mbs.Dispose();
                                 return true;
                             }
                         }
                     }
                 }
                 mbs.Dispose();
+                InstanceKey.Close();
                 InstanceKey = Registry.LocalMachine.OpenSubKey("Software\\Alririo\\Empowering Technology 3.0\\Framework", true);
                 InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseDriver);
                 InstanceKey.Close();
@@ -109,9 +111,10 @@ namespace Framework.Model.Controller
             }
             catch
             {
+                InstanceKey?.Close();
                 InstanceKey = Registry.LocalMachine.OpenSubKey("Software\\Alririo\\Empowering Technology 3.0\\Framework", true);
-                InstanceKey.SetValue("Int15UserWMI", IsInt15UseWMI.UseDriver);
-                InstanceKey.Close();
+                InstanceKey?.SetValue("Int15UserWMI", IsInt15UseWMI.UseDriver);
+                InstanceKey?.Close();
                 return false;
             }
 

@@ -110,7 +110,7 @@ namespace Framework.Model.Controller
                     catch
                     {
                         // remove dead destinations in processing the target notify
-                        m_OnServiceStop -= handler;
+                        OnServiceStop -= handler;
                     }
                 }
             }
@@ -151,6 +151,8 @@ namespace Framework.Model.Controller
                     retries--;
                 }
             } while (myMutex == null && retries > 0);
+            if (myMutex != null)
+                myMutex.Close();
         }
 
         private bool EnableDispatch
@@ -240,7 +242,7 @@ namespace Framework.Model.Controller
                     catch
                     {
                         // remove dead destinations in processing the target notify
-                        m_OnNotifyArrivedEvent -= handler;
+                        OnNotifyArrivedEvent -= handler;
                     }
                 }
             }
