@@ -31,7 +31,7 @@ namespace SysMonitor
 		private static extern bool PostMessage(IntPtr hWnd, uint Msg, int wParam, int lParam);
 
 		[DllImport("kernel32.dll")]
-		internal static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+		internal static extern bool SetProcessWorkingSetSize(IntPtr proc, IntPtr min, IntPtr max);
 #endregion DllImport
 
 		private const int ScrollLockID = 6666;
@@ -166,6 +166,7 @@ namespace SysMonitor
 							Process p = new Process();
 							p.StartInfo.FileName = executable;
 							p.Start();
+							p.Dispose();
 						}
 						else
 						{
@@ -186,7 +187,7 @@ namespace SysMonitor
 
 		private void OptMemWorkingSet()
 		{
-			SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+			SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
 		}
 
 		private void SysMonitorForm_Closed(object sender, EventArgs e)

@@ -461,7 +461,7 @@ int DwmGetCompositionTimingInfo(HANDLE h, void *t) { (void)h; (void)t; return DW
 
 /* ---------------------------------------------------------------- kernel32 */
 
-BOOL SetProcessWorkingSetSize(HANDLE proc, int min, int max) { (void)proc; (void)min; (void)max; return 1; }
+BOOL SetProcessWorkingSetSize(HANDLE proc, intptr_t min, intptr_t max) { (void)proc; (void)min; (void)max; return 1; }
 DWORD WTSGetActiveConsoleSessionId(void) { return 1; }
 
 DWORD GetTickCount(void)
