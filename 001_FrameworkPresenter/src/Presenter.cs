@@ -151,7 +151,13 @@ namespace Framework.Presenter
         {
             if (File.Exists(args.FileName))
             {
-                LaunchProcess(args.FileName, args.Arguments);
+                try
+                {
+                    LaunchProcess(args.FileName, args.Arguments);
+                }
+                catch
+                {
+                }
             }
         }
         private void appBarView_OnMenuItemClicked(object sender, AppBar.AppBar.ContextMenuItemEnum item)
@@ -185,8 +191,9 @@ namespace Framework.Presenter
             {
                 proc.Start();
             }
-            catch
+            finally
             {
+                proc.Dispose();
             }
         }
         private void LaunchOnlineSupport()
@@ -198,7 +205,13 @@ namespace Framework.Presenter
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                LaunchProcess("explorer.exe", ETFRegistryConfig.HKLM.SupportURL);
+                try
+                {
+                    LaunchProcess("explorer.exe", ETFRegistryConfig.HKLM.SupportURL);
+                }
+                catch
+                {
+                }
             }
         }
         private void OpenAbout()
