@@ -34,18 +34,13 @@ namespace Framework.NotificationCenter.Controller
 		{
 			get
 			{
-				bool result;
 				if (this.notificationCore.Notifications.Count > 0)
 				{
 					NotificationMessage notificationMessage = this.notificationCore.Notifications[this.curIndex];
 					// A notice has an action only when its AppPath is not empty.
-					result = (notificationMessage.AppPath != string.Empty);
+					return notificationMessage.AppPath != string.Empty;
 				}
-				else
-				{
-					result = false;
-				}
-				return result;
+				return false;
 			}
 		}
 		public void Attach(NotificationPopUpEx view)
@@ -159,7 +154,7 @@ namespace Framework.NotificationCenter.Controller
                 notificationCore.Notifications[index].IsRead = true;
             }
         }
-		public void previousMessage()
+		public void PreviousMessage()
 		{
 			this.setRead(this.curIndex);
 			if (this.curIndex > 0)
@@ -234,44 +229,43 @@ namespace Framework.NotificationCenter.Controller
 			{
 				// Shell_TrayWnd is the Windows taskbar's window class; its rectangle tells which
 				// screen edge it sits on.
-				IntPtr intPtr = Win32Lib.FindWindow("Shell_TrayWnd", "");
-				RECT rECT = default(RECT);
-				Win32Lib.GetWindowRect(intPtr, out rECT);
-				Rectangle workingArea = default(Rectangle);
-				workingArea = Screen.GetWorkingArea(workingArea);
-				int num = rECT.right - rECT.left;
-				int num2 = rECT.bottom - rECT.top;
+				IntPtr taskbar = Win32Lib.FindWindow("Shell_TrayWnd", "");
+				RECT taskbarRect;
+				Win32Lib.GetWindowRect(taskbar, out taskbarRect);
+				Rectangle workingArea = Screen.GetWorkingArea(default(Rectangle));
+				int taskbarWidth = taskbarRect.right - taskbarRect.left;
+				int taskbarHeight = taskbarRect.bottom - taskbarRect.top;
 				int x;
 				int y;
 				// A taskbar wider than it is tall lies along the top or bottom. Example: a
 				// 1920x1080 working area, a taskbar rectangle (0,1040)-(1920,1080) and a 300x150
 				// popup give x 1620, bottom edge, y 1040-150 = 890.
-				if (num > num2)
+				if (taskbarWidth > taskbarHeight)
 				{
 					x = workingArea.Width - this.popUpView.Width;
-					if (rECT.top <= 0)
+					if (taskbarRect.top <= 0)
 					{
 						this.popUpView.Edge = ABEdge.ABE_TOP;
-						y = rECT.bottom;
+						y = taskbarRect.bottom;
 					}
 					else
 					{
 						this.popUpView.Edge = ABEdge.ABE_BOTTOM;
-						y = rECT.top - this.popUpView.Height;
+						y = taskbarRect.top - this.popUpView.Height;
 					}
 				}
 				else
 				{
 					y = workingArea.Height - this.popUpView.Height;
-					if (rECT.left <= 0)
+					if (taskbarRect.left <= 0)
 					{
 						this.popUpView.Edge = ABEdge.ABE_LEFT;
-						x = rECT.right;
+						x = taskbarRect.right;
 					}
 					else
 					{
 						this.popUpView.Edge = ABEdge.ABE_RIGHT;
-						x = rECT.left - this.popUpView.Width;
+						x = taskbarRect.left - this.popUpView.Width;
 					}
 				}
 				this.popUpView.Location = new Point(x, y);

@@ -52,16 +52,16 @@ namespace Framework.NotificationCenter.Core
             if (ServiceStopped != null)
                 ServiceStopped();
         }
-        void utilNotify_NotificationArrivedEvent(UInt32 sesstionId, String msg, String iconPath, String appPath, String workPath, String arg, Int32 severity)
+        void utilNotify_NotificationArrivedEvent(UInt32 sessionId, String msg, String iconPath, String appPath, String workPath, String arg, Int32 severity)
         {
-			if (mySessionId != sesstionId)
+			if (mySessionId != sessionId)
                 return;
 
-			NotificationMessage m = new NotificationMessage(sesstionId, msg, iconPath, appPath, workPath, arg, severity);
+			NotificationMessage m = new NotificationMessage(sessionId, msg, iconPath, appPath, workPath, arg, severity);
             lock (notificationsLock)
             {
                 // Insert high priority messages at the front, other messages after the high priority ones
-                if (severity > (Int32)EnumPriority.PRIORITY_HIGH)
+                if (severity > EnumPriority.PRIORITY_HIGH)
                     notifications.Insert(highCount, m);
                 else
                 {
@@ -77,10 +77,10 @@ namespace Framework.NotificationCenter.Core
         {
             get
             {
-                return ISAnyUnreadNotification();
+                return IsAnyUnreadNotification();
             }
         }
-        private Boolean ISAnyUnreadNotification()
+        private Boolean IsAnyUnreadNotification()
         {
             if (Notifications.Exists(nm => !nm.IsRead))
                 return true;

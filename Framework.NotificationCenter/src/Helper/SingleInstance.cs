@@ -16,19 +16,16 @@ namespace Framework.NotificationCenter.Helper
 		private static Mutex mutex = null;
 		public static bool IsSingleInstance()
 		{
-			Assembly executingAssembly = Assembly.GetExecutingAssembly();
-			string fullName = executingAssembly.FullName;
-			return SingleInstance.IsSingleInstance(fullName);
+			return SingleInstance.IsSingleInstance(Assembly.GetExecutingAssembly().FullName);
 		}
 		public static bool IsSingleInstance(string mutexName)
 		{
-			bool initiallyOwned = true;
 			bool result;
 			try
 			{
 				// The out value is true only when this call created the mutex, so a second copy
 				// gets false.
-				SingleInstance.mutex = new Mutex(initiallyOwned, mutexName, out result);
+				SingleInstance.mutex = new Mutex(true, mutexName, out result);
 			}
 			catch (ArgumentException)
 			{
@@ -55,9 +52,9 @@ namespace Framework.NotificationCenter.Helper
 		}
 		public static void BringToFront(string caption)
 		{
-			IntPtr intPtr = NativeMethods.FindWindow(null, caption);
-			NativeMethods.ShowWindow(intPtr, NativeMethods.WM.SW_RESTORE);
-			NativeMethods.SetForegroundWindow(intPtr);
+			IntPtr window = NativeMethods.FindWindow(null, caption);
+			NativeMethods.ShowWindow(window, NativeMethods.WM.SW_RESTORE);
+			NativeMethods.SetForegroundWindow(window);
 		}
 	}
 }

@@ -17,6 +17,7 @@ namespace Framework.NotificationCenter.View
 		public NotifyIcon notifyIcon;
 		private NotificationMainControl mainController = null;
 		private IContainer components = null;
+		private const int WS_EX_TOOLWINDOW = 0x00000080;
 		public NotificationMainWindow()
 		{
 			// InitializeComponent must run first, because the controller's constructor sets
@@ -30,13 +31,11 @@ namespace Framework.NotificationCenter.View
 		{
 			get
 			{
-				bool result;
 				if (this.notifyIcon != null)
 				{
-					result = this.notifyIcon.Visible;
+					return this.notifyIcon.Visible;
 				}
-				else return false;
-				return result;
+				return false;
 			}
 			set
 			{
@@ -51,10 +50,9 @@ namespace Framework.NotificationCenter.View
 			get
 			{
 				CreateParams createParams = base.CreateParams;
-				int num = 128;
 				// The value replaces every extended style from the base parameters rather than
 				// adding to them.
-				createParams.ExStyle = num;
+				createParams.ExStyle = WS_EX_TOOLWINDOW;
 				return createParams;
 			}
 		}

@@ -82,8 +82,7 @@ namespace Framework.NotificationCenter.View
                 CreateParams cp = base.CreateParams;
                 cp.Style &= ~WS_CAPTION;
                 cp.Style &= ~WS_BORDER;
-                int flag = WS_EX_TOOLWINDOW;
-                cp.ExStyle = flag;
+                cp.ExStyle = WS_EX_TOOLWINDOW;
                 return cp;
             }
         }
@@ -235,7 +234,7 @@ namespace Framework.NotificationCenter.View
         // Previous Message
         private void previousArrow_Click(object sender, EventArgs e)
         {
-            this.popUpControl.previousMessage();
+            this.popUpControl.PreviousMessage();
         }
 
         // Close PopUp Window
@@ -324,10 +323,10 @@ namespace Framework.NotificationCenter.View
                 g.DrawLine(borderPen, 0, this.Height, 0, 0);
             }
             using (Bitmap background = Framework.NotificationCenter.Properties.Resources.NotificationInfoBg_MT)
-            using (TextureBrush noel = new TextureBrush(background))
+            using (TextureBrush backgroundBrush = new TextureBrush(background))
             {
-                noel.TranslateTransform(3, 0);
-                g.FillRectangle(noel, 3, 0, this.Width-6, background.Height);
+                backgroundBrush.TranslateTransform(3, 0);
+                g.FillRectangle(backgroundBrush, 3, 0, this.Width-6, background.Height);
             }
 
             base.OnPaint(e);
