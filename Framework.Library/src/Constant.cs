@@ -40,7 +40,7 @@ namespace Framework.Library
 
         public class SwpFlags
         {
-            public const uint SWP_FLAG = 0x0001;
+            public const uint SWP_NOSIZE = 0x0001;
             public const uint SWP_NOZORDER = 0x0004;
             public const uint SWP_NOACTIVATE = 0x0010;
         }

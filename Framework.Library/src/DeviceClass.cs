@@ -102,8 +102,8 @@ namespace Framework.Library
                 StringBuilder description = new StringBuilder("");
                 description.Capacity = (int)Constant.SetupAPI.MAX_DEV_LEN;
 
-                uint flag = SetupAPI.RegQueryValueA(hkiKey, 0, description, ref len);
-                if(flag != 0)
+                uint error = SetupAPI.RegQueryValueA(hkiKey, 0, description, ref len);
+                if(error != 0)
                     classDesc = "Unknown";
                 else
                     classDesc = description.ToString();

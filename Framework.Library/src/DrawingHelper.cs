@@ -29,11 +29,11 @@ namespace Framework.Library
 				Struct.POINT pointSource = new Struct.POINT(0, 0);
 				Struct.POINT topPos = LTPos;
 				Struct.BLENDFUNCTION blend = new Struct.BLENDFUNCTION();
-				blend.BlendOp = (byte)0;
-				blend.BlendFlags = (byte)0;
-				blend.SourceConstantAlpha = (byte)255;
-				blend.AlphaFormat = (byte)1;
-				bool ret = Win32Lib.UpdateLayeredWindow(hwnd, screenDC, ref topPos, ref size, memDC, ref pointSource, 0, ref blend, 0x2);
+				blend.BlendOp = 0;
+				blend.BlendFlags = 0;
+				blend.SourceConstantAlpha = 255;
+				blend.AlphaFormat = 1;
+				Win32Lib.UpdateLayeredWindow(hwnd, screenDC, ref topPos, ref size, memDC, ref pointSource, 0, ref blend, 0x2);
 			}
 			finally
 			{

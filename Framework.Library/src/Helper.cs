@@ -62,7 +62,7 @@ namespace Framework.Library
                 using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
                 {
                     uint i = 0;
-                    bool b = Win32Lib.GetTokenInformation(identity.Token, TOKEN_INFORMATION_CLASS.TokenGroup, IntPtr.Zero, i, out i);
+                    Win32Lib.GetTokenInformation(identity.Token, TOKEN_INFORMATION_CLASS.TokenGroup, IntPtr.Zero, i, out i);
                     IntPtr pTokenInformation = Marshal.AllocHGlobal((int)i);
                     SID_IDENTIFIER_AUTHORITY pIdentifierAuthority = new SID_IDENTIFIER_AUTHORITY();
                     pIdentifierAuthority.value = new byte[6];
@@ -106,9 +106,9 @@ namespace Framework.Library
             {
                 if (batteryNumber == -1)
                 {
-                    DeviceClass class1 = new DeviceClass(Constant.SetupAPI.BatteryGUID);
-                    if (class1 != null && class1.Devices != null)
-                        batteryNumber = class1.Devices.Count;
+                    DeviceClass batteryClass = new DeviceClass(Constant.SetupAPI.BatteryGUID);
+                    if (batteryClass != null && batteryClass.Devices != null)
+                        batteryNumber = batteryClass.Devices.Count;
                     else
                         batteryNumber = 0;
                 }
@@ -226,7 +226,7 @@ namespace Framework.Library
                 OSVERSIONINFO osvi = new OSVERSIONINFO();
                 osvi.dwOSVersionInfoSize = Marshal.SizeOf(osvi);
 
-                bool bIsWindowsXPorLater;
+                bool bIsWindowsVista;
                 bool bOsVersionInfoEx = Win32Lib.GetVersionEx(ref osvi);
                 if (!bOsVersionInfoEx)
                 {
@@ -238,11 +238,11 @@ namespace Framework.Library
                 }
                 
                 // Check the operating system version.
-                bIsWindowsXPorLater = ((osvi.dwPlatformId == 2L)
+                bIsWindowsVista = ((osvi.dwPlatformId == 2L)
                          && (osvi.dwMajorVersion == 6)
                          && ((osvi.dwMinorVersion == 0))
                          );
-                if (bIsWindowsXPorLater)
+                if (bIsWindowsVista)
                     isOSSupported = true;
             }
             return isOSSupported;
@@ -294,7 +294,7 @@ namespace Framework.Library
                 {
                     lastTime = ToTime;
                     int Ypos = r.top - ((r.top - newYPos) * (int)(ToTime - fromTime) / duration);
-                    Win32Lib.SetWindowPos(hwnd, IntPtr.Zero, newXPos, Ypos, 0, 0, GlobalSpace.SwpFlags.SWP_FLAG | GlobalSpace.SwpFlags.SWP_NOACTIVATE | GlobalSpace.SwpFlags.SWP_NOZORDER);
+                    Win32Lib.SetWindowPos(hwnd, IntPtr.Zero, newXPos, Ypos, 0, 0, GlobalSpace.SwpFlags.SWP_NOSIZE | GlobalSpace.SwpFlags.SWP_NOACTIVATE | GlobalSpace.SwpFlags.SWP_NOZORDER);
                     if (isShown)
                         Win32Lib.UpdateWindow(hwnd);
                     else
@@ -305,7 +305,7 @@ namespace Framework.Library
                 }
                 Thread.Sleep(duration / 10);
             }
-            Win32Lib.SetWindowPos(hwnd, IntPtr.Zero, newXPos, newYPos, 0, 0, GlobalSpace.SwpFlags.SWP_FLAG | GlobalSpace.SwpFlags.SWP_NOACTIVATE | GlobalSpace.SwpFlags.SWP_NOZORDER);
+            Win32Lib.SetWindowPos(hwnd, IntPtr.Zero, newXPos, newYPos, 0, 0, GlobalSpace.SwpFlags.SWP_NOSIZE | GlobalSpace.SwpFlags.SWP_NOACTIVATE | GlobalSpace.SwpFlags.SWP_NOZORDER);
             Win32Lib.UpdateWindow(hwnd);
         }
         #endregion
