@@ -15,7 +15,7 @@ namespace Framework.Model.Controller
     {
         ManagementBaseObject inParams = null;
         ManagementBaseObject outParams = null;
-        InvokeMethodOptions op2 = new InvokeMethodOptions();
+        InvokeMethodOptions invokeOptions = new InvokeMethodOptions();
         public static ManagementObject tempInstance = new ManagementObject();
 
         public INT15Ctrl()
@@ -72,13 +72,11 @@ namespace Framework.Model.Controller
             RegistryKey InstanceKey = Registry.LocalMachine.OpenSubKey("Software\\Alririo\\Empowering Technology 3.0\\Framework", true);
             try
             {
-                ManagementScope msc = null; //Management scope for WMI
-                ConnectionOptions options = null;
-                options = new ConnectionOptions();
+                ConnectionOptions options = new ConnectionOptions();
                 options.Impersonation = ImpersonationLevel.Impersonate;
                 options.EnablePrivileges = true;
-                msc = new ManagementScope("\\root\\WMI", options);
-                msc.Connect(); ;
+                ManagementScope msc = new ManagementScope("\\root\\WMI", options); //Management scope for WMI
+                msc.Connect();
 
                 WqlObjectQuery oq = new WqlObjectQuery("select * from SystemSetting");
                 ManagementObjectSearcher mbs = new ManagementObjectSearcher(msc, oq);
@@ -122,20 +120,17 @@ namespace Framework.Model.Controller
 
         public IntPtr GetSerPortState(int indOfSerPort)
         {
-            IntPtr SerState;
-            return SerState = IntPtr.Zero;
+            return IntPtr.Zero;
         }
 
         public IntPtr GetParPortState(int indOfParPort)
         {
-            IntPtr ParState;
-            return ParState = IntPtr.Zero;
+            return IntPtr.Zero;
         }
 
         public bool EnDisablePassword(bool bEnable, PasswordType PasswordType)
         {
-            bool bResult = false;
-            return bResult;
+            return false;
         }
 
         public bool CheckPasswordExistence(PasswordType PasswordType)
@@ -151,7 +146,7 @@ namespace Framework.Model.Controller
             {
                 inParams.SetPropertyValue("uSupervisor", 0x0u);
             }
-            outParams = tempInstance.InvokeMethod("IsPasswordExist", inParams, op2);
+            outParams = tempInstance.InvokeMethod("IsPasswordExist", inParams, invokeOptions);
 
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
@@ -200,7 +195,7 @@ namespace Framework.Model.Controller
             }
             inParams.SetPropertyValue("szPassword", setPass);
 
-            outParams = tempInstance.InvokeMethod("SetPassword", inParams, op2);
+            outParams = tempInstance.InvokeMethod("SetPassword", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
                 return true;
@@ -245,7 +240,7 @@ namespace Framework.Model.Controller
                 }
             }
             inParams.SetPropertyValue("szPassword", setPass);
-            outParams = tempInstance.InvokeMethod("CheckPassword", inParams, op2);
+            outParams = tempInstance.InvokeMethod("CheckPassword", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uCheckResult"].ToString()) == 0x0)
             {
                 return true;
@@ -276,7 +271,7 @@ namespace Framework.Model.Controller
                 setPass[i] = 0x0;
             }
             inParams.SetPropertyValue("szPassword", setPass);
-            outParams = tempInstance.InvokeMethod("SetPassword", inParams, op2);
+            outParams = tempInstance.InvokeMethod("SetPassword", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
                 return true;
@@ -292,10 +287,9 @@ namespace Framework.Model.Controller
             Int32 iCountSqu = 0;
 
             inParams = tempInstance.GetMethodParameters("GetBootSequence");
-            outParams = tempInstance.InvokeMethod("GetBootSequence", inParams, op2);
+            outParams = tempInstance.InvokeMethod("GetBootSequence", inParams, invokeOptions);
             int[] Sqe;
-            byte[] getSqe = new byte[16];
-            getSqe = (byte[])outParams["uBootSequence"];//byte[16]
+            byte[] getSqe = (byte[])outParams["uBootSequence"];//byte[16]
             for (int i = 0; i < getSqe.Length; i++)
             {
                 if (getSqe[i] == 0xFF)
@@ -308,8 +302,7 @@ namespace Framework.Model.Controller
             Sqe = new int[iCountSqu];
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
-                byte[] SequenceBoot = new byte[16];
-                SequenceBoot = (byte[])outParams["uBootSequence"];
+                byte[] SequenceBoot = (byte[])outParams["uBootSequence"];
                 for (int i = 0; i < SequenceBoot.Length; i++)
                 {
                     if (SequenceBoot[i] == 0xFF)
@@ -334,7 +327,7 @@ namespace Framework.Model.Controller
             if (aryBootSequence.Length < 16)
                 setBootSqe[aryBootSequence.Length] = 0xFF;
             inParams.SetPropertyValue("uBootSequence", setBootSqe);
-            outParams = tempInstance.InvokeMethod("SetBootSequence", inParams, op2);
+            outParams = tempInstance.InvokeMethod("SetBootSequence", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
                 return true;
@@ -348,7 +341,7 @@ namespace Framework.Model.Controller
         public string GetAssetTag()
         {
             inParams = tempInstance.GetMethodParameters("GetAssetTag");
-            outParams = tempInstance.InvokeMethod("GetAssetTag", inParams, op2);
+            outParams = tempInstance.InvokeMethod("GetAssetTag", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
                 if (outParams["szAssetTag"] != null)
@@ -368,7 +361,7 @@ namespace Framework.Model.Controller
         {
             inParams = tempInstance.GetMethodParameters("SetAssetTag");
             inParams.SetPropertyValue("szAssetTag", AssetTag);
-            outParams = tempInstance.InvokeMethod("SetAssetTag", inParams, op2);
+            outParams = tempInstance.InvokeMethod("SetAssetTag", inParams, invokeOptions);
             if (Convert.ToInt32(outParams["uErrorCode"].ToString()) == 0)
             {
                 return true;
@@ -382,7 +375,7 @@ namespace Framework.Model.Controller
         public bool GetFastBootStatus()
         {
             inParams = tempInstance.GetMethodParameters("GetFastBoot");
-            outParams = tempInstance.InvokeMethod("GetFastBoot", inParams, op2);
+            outParams = tempInstance.InvokeMethod("GetFastBoot", inParams, invokeOptions);
            
             if (Convert.ToInt32(outParams["uBootFlag"].ToString()) == 0)
             {
@@ -406,7 +399,7 @@ namespace Framework.Model.Controller
                 inParams.SetPropertyValue("uFastBootFlag", 0u);
             }
 
-            outParams = tempInstance.InvokeMethod("SetFastBoot", inParams, op2);
+            outParams = tempInstance.InvokeMethod("SetFastBoot", inParams, invokeOptions);
             
             if (outParams["uErrorCode"].ToString().Equals("0"))
             {
@@ -421,7 +414,7 @@ namespace Framework.Model.Controller
         public bool GetD2DEnableStatus()
         {
             inParams = tempInstance.GetMethodParameters("GetD2DStatus");
-            outParams = tempInstance.InvokeMethod("GetD2DStatus", inParams, op2);
+            outParams = tempInstance.InvokeMethod("GetD2DStatus", inParams, invokeOptions);
             if (outParams["uErrorCode"].ToString().Equals("0"))
             {
                 if (outParams["uStatus"].ToString().Equals("0"))
@@ -451,7 +444,7 @@ namespace Framework.Model.Controller
             {
                 inParams.SetPropertyValue("uEnable", 0x0u);
             }
-            outParams = tempInstance.InvokeMethod("EnableOBREvent", inParams, op2);
+            outParams = tempInstance.InvokeMethod("EnableOBREvent", inParams, invokeOptions);
             if (outParams["uErrorCode"].ToString().Equals("0"))
             {
                 return true;
