@@ -32,7 +32,7 @@ namespace Framework.AppBar
         /// <summary>
         /// The screen edge the bar docks at.
         /// </summary>
-        public static ABEdge DockEgde = ETFRegistryConfig.HKCU.Dock;
+        public static ABEdge DockEdge = ETFRegistryConfig.HKCU.Dock;
 
         private const int ButtonSize = 64;
         private readonly Bitmap hoverImage = new Bitmap(ButtonSize, ButtonSize);
@@ -110,18 +110,18 @@ namespace Framework.AppBar
         }
 
         /// <summary>
-        /// Lays the buttons out and sizes and places the bar along DockEgde of the working area;
+        /// Lays the buttons out and sizes and places the bar along DockEdge of the working area;
         /// a floating bar keeps its place and fits its buttons.
         /// </summary>
         public void CalculatePosition()
         {
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
-            bool vertical = DockEgde == ABEdge.ABE_LEFT || DockEgde == ABEdge.ABE_RIGHT;
+            bool vertical = DockEdge == ABEdge.ABE_LEFT || DockEdge == ABEdge.ABE_RIGHT;
             for (int i = 0; i < AppBtnCollection.Count; i++)
             {
                 AppBtnCollection[i].Location = vertical ? new Point(0, i * ButtonSize) : new Point(i * ButtonSize, 0);
             }
-            switch (DockEgde)
+            switch (DockEdge)
             {
                 case ABEdge.ABE_LEFT:
                     Bounds = new Rectangle(area.Left, area.Top, ButtonSize, area.Height);

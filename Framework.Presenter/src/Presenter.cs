@@ -137,8 +137,7 @@ namespace Framework.Presenter
                                 Win32Lib.GetCursorPos(out ptMouse);
                                 if (appbtn.Bounds.Contains(appBarView.PointToClient((Point)ptMouse)))
                                 {
-                                    EventArgs e = new EventArgs();
-                                    appBarView.OnPaintHoveredAppBtn(appbtn, e);
+                                    appBarView.OnPaintHoveredAppBtn(appbtn, new EventArgs());
                                 }
                             }
                         }
@@ -244,8 +243,7 @@ namespace Framework.Presenter
         }
         private void OnDialogClosedHandler(object sender, EventArgs e)
         {
-            Type dlgType = sender.GetType();
-            if (dlgType == typeof(AboutDialog))
+            if (sender.GetType() == typeof(AboutDialog))
             {
                 aboutDialog = null;
             }
@@ -285,7 +283,7 @@ namespace Framework.Presenter
             }
             else
             {
-                Win32Lib.ShowWindow(helpProcHwnd, 9); //Restore preivous size
+                Win32Lib.ShowWindow(helpProcHwnd, GlobalSpace.ShowWindowType.SW_RESTORE); //Restore preivous size
                 Win32Lib.SetForegroundWindow(helpProcHwnd);
             }
         }
@@ -317,7 +315,7 @@ namespace Framework.Presenter
                 else if (this.appBarView.showTab.isTabChangedPos)
                     ETFRegistryConfig.HKCU.eTabPosX = this.appBarView.showTab.Location.X;
             }
-            ETFRegistryConfig.HKCU.Dock = AppBar.AppBar.DockEgde;
+            ETFRegistryConfig.HKCU.Dock = AppBar.AppBar.DockEdge;
             if (appBarView != null) appBarView.Dispose();
         }
         #endregion

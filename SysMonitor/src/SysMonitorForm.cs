@@ -118,7 +118,7 @@ namespace SysMonitor
 						LaunchETF();
 						if(ETFHandle != IntPtr.Zero)
 						{
-							PostMessage(ETFHandle, (uint)WM_VKEKEY, ACEREKEY, 0);
+							PostMessage(ETFHandle, WM_VKEKEY, ACEREKEY, 0);
 						}
 					}
 
@@ -153,10 +153,10 @@ namespace SysMonitor
 				RegistryKey Key = Registry.LocalMachine.OpenSubKey(ETFREG, false);
 				if(Key != null)
 				{
-					object key = Key.GetValue("BaseFolder", null);
+					object baseFolder = Key.GetValue("BaseFolder", null);
 					string executable = string.Empty;
-					if(key != null && key.ToString() != string.Empty)
-						executable = string.Format(@"{0}\{1}", key.ToString(), executableFile);
+					if(baseFolder != null && baseFolder.ToString() != string.Empty)
+						executable = string.Format(@"{0}\{1}", baseFolder.ToString(), executableFile);
 					
 					Key.Close();
 					if(File.Exists(executable))
