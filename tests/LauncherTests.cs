@@ -85,7 +85,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P1_TheBarDocksAtTheSavedEdgeWithAButtonPerApplicationAndTheirMenus()
+        public void TheBarDocksAtTheSavedEdgeWithAButtonPerApplicationAndTheirMenus()
         {
             Start();
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
@@ -103,7 +103,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P2_AButtonStartsItsProgramAndAMissingOneIsPassedOver()
+        public void AButtonStartsItsProgramAndAMissingOneIsPassedOver()
         {
             Start();
             Ui.Run(() => bar.AppBtnCollection[1].PerformClick());
@@ -112,7 +112,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P3_AboutListsThePlugInVersionsAndOpensAgainAfterClosing()
+        public void AboutListsThePlugInVersionsAndOpensAgainAfterClosing()
         {
             Start();
             for (int i = 0; i < 2; i++)
@@ -129,7 +129,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P4_HelpOpensTheHelpFileOfTheCultureOrEnglishElseSaysItIsMissing()
+        public void HelpOpensTheHelpFileOfTheCultureOrEnglishElseSaysItIsMissing()
         {
             // A help file that records its start: Mono's Process.Start runs an executable file and
             // finds no viewer for others.
@@ -153,7 +153,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P5_OnlineSupportOpensTheDefaultBrowserWithTheSupportUrl()
+        public void OnlineSupportOpensTheDefaultBrowserWithTheSupportUrl()
         {
             Start();
             Menu("Online Support");
@@ -162,10 +162,10 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void P6_ExitSavesTheDockEdgeAndEnds()
+        public void ExitSavesTheDockEdgeAndEnds()
         {
             Start();
-            AppBar.AppBar.DockEgde = ABEdge.ABE_BOTTOM;
+            AppBar.AppBar.DockEdge = ABEdge.ABE_BOTTOM;
             try
             {
                 Menu("Exit");
@@ -177,7 +177,7 @@ namespace Framework.Tests
             }
             finally
             {
-                AppBar.AppBar.DockEgde = ABEdge.ABE_LEFT;
+                AppBar.AppBar.DockEdge = ABEdge.ABE_LEFT;
             }
         }
     }

@@ -74,7 +74,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L1_HklmValuesAndDefaultsReachTheHelpers()
+        public void HklmValuesAndDefaultsReachTheHelpers()
         {
             Assert.Equal(FrameworkFixture.Bin, Helper.BaseFolder);
             Assert.Equal(fixture.NotificationLoc, Helper.NotificationLoc);
@@ -102,7 +102,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L1_HkcuValuesAreWrittenReadAndRemoved()
+        public void HkcuValuesAreWrittenReadAndRemoved()
         {
             ETFRegistryConfig.HKCU.UserAccount = true;
             Assert.True(ETFRegistryConfig.HKCU.UserAccount);
@@ -122,13 +122,13 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L2_IsAdminFindsTheAdministratorsGroupOfTheToken()
+        public void IsAdminFindsTheAdministratorsGroupOfTheToken()
         {
             Assert.Equal(Environment.UserName == "root", Helper.IsAdmin);
         }
 
         [Fact]
-        public void L3_ADesktopWithoutBatteriesIsNoNotebook()
+        public void ADesktopWithoutBatteriesIsNoNotebook()
         {
             DeviceClass batteries = new DeviceClass(Constant.SetupAPI.BatteryGUID);
             Assert.Equal("Battery", batteries.ClassName);
@@ -138,7 +138,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L4_ASecondInstanceFindsTheFirstAndSignalsIt()
+        public void ASecondInstanceFindsTheFirstAndSignalsIt()
         {
             RecordingForm first = RecordingForm.Open("Empowering Technology");
             try
@@ -147,11 +147,11 @@ namespace Framework.Tests
                 Assert.False(OnOtherThread(() => Helper.IsSingleInstance()));
                 Assert.True(first.Received(2309));
 
-                Assert.Equal(IntPtr.Zero, Helper.IsRunning("Empowering Technology", "L4.IsRunning", null));
-                Assert.Equal(first.Handle, OnOtherThread(() => Helper.IsRunning("Empowering Technology", "L4.IsRunning", null)));
+                Assert.Equal(IntPtr.Zero, Helper.IsRunning("Empowering Technology", "LibraryTests.IsRunning", null));
+                Assert.Equal(first.Handle, OnOtherThread(() => Helper.IsRunning("Empowering Technology", "LibraryTests.IsRunning", null)));
 
-                Assert.True(Helper.SingleInstance("Empowering Technology", "L4.SingleInstance", null));
-                Assert.False(OnOtherThread(() => Helper.SingleInstance("Empowering Technology", "L4.SingleInstance", null)));
+                Assert.True(Helper.SingleInstance("Empowering Technology", "LibraryTests.SingleInstance", null));
+                Assert.False(OnOtherThread(() => Helper.SingleInstance("Empowering Technology", "LibraryTests.SingleInstance", null)));
             }
             finally
             {
@@ -169,7 +169,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L5_OsAndMachineChecks()
+        public void OsAndMachineChecks()
         {
             Assert.True(Helper.IsOSSupported());
             SetHklm("Alririo", 1);
@@ -184,7 +184,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L6_SlideMovesTheWindowToItsNewPlace()
+        public void SlideMovesTheWindowToItsNewPlace()
         {
             RecordingForm form = RecordingForm.Open("Slide");
             try
@@ -202,7 +202,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L7_BrowserAndFolders()
+        public void BrowserAndFolders()
         {
             Assert.Equal("\"" + Path.Combine(fixture.Temp, "browser.exe") + "\"", Helper.GetDefaultBrowser());
             string publicFolder = Path.Combine(fixture.Temp, "Public");
@@ -211,7 +211,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L8_LoggerWritesThroughLog4netWhenLogIsEnabled()
+        public void LoggerWritesThroughLog4netWhenLogIsEnabled()
         {
             // A program of its own (an application domain) whose log4net is set up by its config file alone.
             string log = Path.Combine(fixture.Temp, "logger.log");
@@ -234,7 +234,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L9_WithoutCompositionTheDwmCallsStillAnswer()
+        public void WithoutCompositionTheDwmCallsStillAnswer()
         {
             Assert.False(LibDWMWrapper.Enabled);
             Assert.False(Win32Lib.DwmIsCompositionEnabled());
@@ -247,7 +247,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void L10_AlphaBlendedMapPlacesTheWindowAndNeedsAnAlphaChannel()
+        public void AlphaBlendedMapPlacesTheWindowAndNeedsAnAlphaChannel()
         {
             RecordingForm form = RecordingForm.Open("Layered");
             try

@@ -113,7 +113,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N1_StartsHiddenWithoutTrayIconInItsCultureAndASecondCopyExits()
+        public void StartsHiddenWithoutTrayIconInItsCultureAndASecondCopyExits()
         {
             using (Mutex firstCopy = new Mutex(true, typeof(Program).Assembly.FullName))
             {
@@ -145,7 +145,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N2_ServiceNoticesOpenThePopupWithTheHighOneFirstNextToTheTaskbarEdge()
+        public void ServiceNoticesOpenThePopupWithTheHighOneFirstNextToTheTaskbarEdge()
         {
             Center center = new Center();
             try
@@ -179,7 +179,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N3_PagingShowsCounterMessageIconAndArrowsAndMarksTheNoticeLeftRead()
+        public void PagingShowsCounterMessageIconAndArrowsAndMarksTheNoticeLeftRead()
         {
             string icon = Path.Combine(fixture.Temp, "icon.png");
             using (Bitmap bitmap = new Bitmap(48, 48))
@@ -215,7 +215,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N4_CloseMarksReadHidesAndPurgesAndTheTrayIconFollows()
+        public void CloseMarksReadHidesAndPurgesAndTheTrayIconFollows()
         {
             Center center = new Center();
             try
@@ -242,7 +242,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N5_OnlyNoticesOfLowerSeverityHideThemselvesAndHoveringPausesThem()
+        public void OnlyNoticesOfLowerSeverityHideThemselvesAndHoveringPausesThem()
         {
             Center center = new Center();
             try
@@ -273,7 +273,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N6_ClickingAMessageStartsItsProgramAndHides()
+        public void ClickingAMessageStartsItsProgramAndHides()
         {
             string viewer = FrameworkFixture.Script(fixture.Temp, "viewer.exe");
             Center center = new Center();
@@ -299,7 +299,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N7_TrayLeftClickAndTheMenuItemReopenThePopup()
+        public void TrayLeftClickAndTheMenuItemReopenThePopup()
         {
             Center center = new Center();
             try
@@ -327,7 +327,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void N8_ServiceStopClosesTheCenterAndSessionEndDisposesIt()
+        public void ServiceStopClosesTheCenterAndSessionEndDisposesIt()
         {
             Center stopped = new Center();
             stopped.End(fixture);

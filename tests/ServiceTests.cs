@@ -31,7 +31,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C1_NoticesReachSubscribersAndServiceStopToo()
+        public void NoticesReachSubscribersAndServiceStopToo()
         {
             BlockingCollection<string> received = new BlockingCollection<string>();
             Notification subscriber = new Notification();
@@ -68,7 +68,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C2_ProgramsAreStartedForEachRunTypeAndKilledByName()
+        public void ProgramsAreStartedForEachRunTypeAndKilledByName()
         {
             string program = FrameworkFixture.Script(fixture.Temp, "program.exe");
             foreach (ProcessRunType runType in new[] { ProcessRunType.Administrator, ProcessRunType.CurrentUser, ProcessRunType.Normal })
@@ -97,7 +97,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C3_SettingsAreWrittenFoundAndRemovedInBothScopes()
+        public void SettingsAreWrittenFoundAndRemovedInBothScopes()
         {
             IConfigCtrl config = Controller<IConfigCtrl>();
             foreach (SettingScope scope in new[] { SettingScope.LocalMachine, SettingScope.CurrentUser })
@@ -116,7 +116,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C4_FilesAreCreatedReadAndDeletedAndTheHintIsWrittenOnTheHiddenPartition()
+        public void FilesAreCreatedReadAndDeletedAndTheHintIsWrittenOnTheHiddenPartition()
         {
             IFileAccessCtrl files = Controller<IFileAccessCtrl>();
             string folder = Directory.CreateDirectory(Path.Combine(fixture.Temp, "files")).FullName;
@@ -165,7 +165,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C5_KeysAreCreatedAndOpenedUnderEachRoot()
+        public void KeysAreCreatedAndOpenedUnderEachRoot()
         {
             IRegistryAccessCtrl registry = Controller<IRegistryAccessCtrl>();
             foreach (RegistryRoot root in new[] { RegistryRoot.CLASSESROOT, RegistryRoot.CURRENTCONFIG, RegistryRoot.LOCALMACHINE, RegistryRoot.CURRENTUSER })
@@ -181,7 +181,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void C6_TheBiosSettingsAreKeptAndTheObrButtonReachesSubscribers()
+        public void TheBiosSettingsAreKeptAndTheObrButtonReachesSubscribers()
         {
             IINT15Ctrl bios = Controller<IINT15Ctrl>();
             Assert.True(bios.GetInt15Instance());

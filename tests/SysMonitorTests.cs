@@ -47,7 +47,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void S1_OneHiddenMonitorRunsAndASecondCopyExits()
+        public void OneHiddenMonitorRunsAndASecondCopyExits()
         {
             Process first = StartMonitor();
             try
@@ -66,7 +66,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void S2_ScrollLockStartsTheLauncherOrBringsItForward()
+        public void ScrollLockStartsTheLauncherOrBringsItForward()
         {
             Process monitor = StartMonitor();
             try
@@ -109,7 +109,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void S2_AMissingLauncherIsReported()
+        public void AMissingLauncherIsReported()
         {
             SysMonitorForm monitor = Ui.Run(() => new SysMonitorForm());
             SetBaseFolder(Directory.CreateDirectory(Path.Combine(fixture.Temp, "no-launcher")).FullName);
@@ -128,7 +128,7 @@ namespace Framework.Tests
         }
 
         [Fact]
-        public void S3_APowerBroadcastMakesTheKeyIdleForFiveSeconds()
+        public void APowerBroadcastMakesTheKeyIdleForFiveSeconds()
         {
             string folder = Directory.CreateDirectory(Path.Combine(fixture.Temp, "fake-launcher")).FullName;
             string launcher = FrameworkFixture.Script(folder, "Framework.Launcher.exe");
